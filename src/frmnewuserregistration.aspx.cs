@@ -14,12 +14,7 @@ using System.Data.OleDb;
 using System.Text.RegularExpressions;
 using FT.GenericBL;
 using FT.UserBL;
-using FT.EndUserDetails;
-using FT.AvantGardeBL;
 
-using FT.RTSPortal;
-using FT.PortalBL;
-using FT.TradingBL;
 public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequiresSessionState
     {
         protected HtmlMeta RegeneratePeriod;
