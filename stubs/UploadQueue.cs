@@ -1,7 +1,8 @@
 // Stand-in for the back office's upload queue (MSMQ on the portal's servers), which cannot be had here:
-// as a queue holds messages, each message is written to a file of its own in the folder that UPLOAD_QUEUE_PATH names.
+// as a queue holds messages, each message is written (UTF-16, as the serialized XML declares) to a file of its own in the folder that UPLOAD_QUEUE_PATH names.
 using System;
 using System.IO;
+using System.Text;
 using FT.GenericBL;
 
 public static class UploadQueue
@@ -10,6 +11,6 @@ public static class UploadQueue
     {
         string folder = ConfigManager.SettingPath("UPLOAD_QUEUE_PATH");
         Directory.CreateDirectory(folder);
-        File.WriteAllText(Path.Combine(folder, DateTime.Now.Ticks + "_" + Guid.NewGuid().ToString("N") + ".xml"), body);
+        File.WriteAllText(Path.Combine(folder, DateTime.Now.Ticks + "_" + Guid.NewGuid().ToString("N") + ".xml"), body, Encoding.Unicode);
     }
 }
