@@ -43,15 +43,16 @@ public class Site : IDisposable
         server.BeginOutputReadLine();
         server.BeginErrorReadLine();
         using HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-        for (Stopwatch waited = Stopwatch.StartNew(); ; Thread.Sleep(500))
+        for (Stopwatch waited = Stopwatch.StartNew(); waited.Elapsed < TimeSpan.FromMinutes(2); Thread.Sleep(500))
         {
             try
             {
                 if (client.GetAsync(Url + "EndUser/frmNewUserRegistration.aspx").Result.StatusCode != HttpStatusCode.BadGateway)
                     return;
             }
-            catch (AggregateException) when (waited.Elapsed < TimeSpan.FromMinutes(2)) { }
+            catch (AggregateException) { }
         }
+        throw new TimeoutException("The site did not start at " + Url);
     }
 
     static int FreePort()
