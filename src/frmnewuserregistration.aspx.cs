@@ -96,11 +96,11 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
     {
         get
         {
-            return Convert.ToInt32(ViewState["OTPCount"]);
+            return Convert.ToInt32(Session["OTPCount"]);
         }
         set
         {
-            ViewState["OTPCount"] = value;
+            Session["OTPCount"] = value;
         }
     }
 
@@ -220,12 +220,12 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                     TITLE_USERREGISTRATION = "User Registration";
                     cbAgree.Checked = false;
 
-                    ((Label)(ucUserRegister.FindControl("lblUserID"))).Text = hidUserIDAvail.Value;
+                    ((Label)(ucUserRegister.FindControl("lblUserID"))).Text = HttpUtility.HtmlEncode(hidUserIDAvail.Value);
                     if (hidUserIDAvail.Value == MsgManager.GetMsgCodeValue("WAVTS1"))
                         ((Label)(ucUserRegister.FindControl("lblUserID"))).Style.Add("color", "#064aae");
                     else
                         ((Label)(ucUserRegister.FindControl("lblUserID"))).Style.Add("color", "#c60303");
-                    ((Label)(ucUserRegister.FindControl("lblMobileNoAvail"))).Text = hidMobileNoAvail.Value;
+                    ((Label)(ucUserRegister.FindControl("lblMobileNoAvail"))).Text = HttpUtility.HtmlEncode(hidMobileNoAvail.Value);
                     if (hidMobileNoAvail.Value == MsgManager.GetMsgCodeValue("WAVTS4"))
                         ((Label)(ucUserRegister.FindControl("lblMobileNoAvail"))).Style.Add("color", "#064aae");
                     else
@@ -586,6 +586,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                             }
                             else
                             {
+                                FT.UserBL.User.SaveCheckAndDeleteOTP(strPhone, strOtp, 2);
                                 DisableRegistrationControls();
                                 divSuccessMsg.Visible = false;
                                 divLoginRegistration.Visible = true;
@@ -777,6 +778,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                     return false;
                 }
                 lblCaptchaError.Visible = false;
+                SetCaptcha();
                 return true;
             }
             catch (Exception ex)
@@ -895,6 +897,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
 			try
 			{						
 				OTPCounter = 0;
+                FT.UserBL.User.SaveCheckAndDeleteOTP(((TextBox)ucUserRegister.FindControl("txtMobile")).Text.Trim(), string.Empty, 2);
                 txtCode.Text = string.Empty;
 				SetCaptcha();				
 				lblErrorMsg.Text = string.Empty;

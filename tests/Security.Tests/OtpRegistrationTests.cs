@@ -47,6 +47,8 @@ public class OtpRegistrationTests : IClassFixture<OtpSite>
         browser.Post(("__EVENTTARGET", "ucUserRegister$txtMobile"), ("ucUserRegister$txtMobile", mobile));
         Assert.Equal(site.Message("WAVTS4"), browser.Text("ucUserRegister_lblMobileNoAvail"));
         Assert.Equal(site.Message("WAVTS1"), browser.Text("ucUserRegister_lblUserID"));
+        browser.Post(("hidUserIDAvail", "User ID " + id + " < 10 characters"));
+        Assert.Equal("User ID " + id + " < 10 characters", browser.Text("ucUserRegister_lblUserID"));
     }
 
     [Fact]
@@ -71,18 +73,23 @@ public class OtpRegistrationTests : IClassFixture<OtpSite>
         Browser browser = new Browser(site);
         (string id, string mobile) = Registration.NewUser();
         Registration.Submit(browser, id, mobile);
-        string wrongOtp = site.LastOtp(mobile) == "000000" ? "111111" : "000000";
+        string otpPage = browser.Html, otp = site.LastOtp(mobile);
+        string wrongOtp = otp == "000000" ? "111111" : "000000";
 
         browser.Post(("txtOPT", ""), ("btnRegister", "Register"));
         Assert.Equal(site.Message("WAVTS13"), browser.Text("lblOTPMessage"));
         browser.Post(("txtOPT", wrongOtp), ("btnRegister", "Register"));
         Assert.Equal(site.Message("WAVTS11") + " 1 of Max. 3 attempts", browser.Text("lblOTPMessage"));
+        // the next attempt from the OTP page as first shown, as the browser's back button shows it
+        browser.Html = otpPage;
         browser.Post(("txtOPT", wrongOtp), ("btnRegister", "Register"));
         Assert.Equal(site.Message("WAVTS11") + " 2 of Max. 3 attempts", browser.Text("lblOTPMessage"));
         browser.Post(("txtOPT", wrongOtp), ("btnRegister", "Register"));
 
         Assert.Equal(site.Message("WAVTS12"), browser.Text("lblErrorMsg"));
         Assert.Null(browser.Text("divOTP"));
+        browser.Html = otpPage;
+        browser.Post(("txtOPT", otp), ("btnRegister", "Register"));
         Assert.Empty(site.QueuedMessages(id));
     }
 
@@ -92,13 +99,16 @@ public class OtpRegistrationTests : IClassFixture<OtpSite>
         Browser browser = new Browser(site);
         (string id, string mobile) = Registration.NewUser();
         Registration.Submit(browser, id, mobile);
-        string captcha = browser.Captcha();
+        string captcha = browser.Captcha(), otpPage = browser.Html;
 
         browser.Post(("btnBack", "Back"));
 
         Assert.NotNull(browser.Text("divLoginRegistration"));
         Assert.Null(browser.Text("divOTP"));
         Assert.NotEqual(captcha, browser.Captcha());
+        browser.Html = otpPage;
+        browser.Post(("txtOPT", site.LastOtp(mobile)), ("btnRegister", "Register"));
+        Assert.Empty(site.QueuedMessages(id));
     }
 
     [Fact]

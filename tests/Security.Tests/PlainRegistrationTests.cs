@@ -25,13 +25,21 @@ public class PlainRegistrationTests : IClassFixture<PlainSite>
     [Fact]
     public void RegisterStoresTheUserSoItsIdAndMobileAreTaken()
     {
-        (string id, string mobile, _) = Register(new Browser(site));
+        Browser registered = new Browser(site);
+        string captcha = registered.Captcha();
+        (string id, string mobile, _) = Register(registered);
         Browser browser = new Browser(site);
 
         browser.Post(("__EVENTTARGET", "ucUserRegister$txtUserId"), ("ucUserRegister$txtUserId", id));
         Assert.Equal(site.Message("WAVTS2"), browser.Text("ucUserRegister_lblUserID"));
         browser.Post(("__EVENTTARGET", "ucUserRegister$txtMobile"), ("ucUserRegister$txtMobile", mobile));
         Assert.Equal(site.Message("WAVTS5"), browser.Text("ucUserRegister_lblMobileNoAvail"));
+        // the form posted once more for another user, with the captcha answered before
+        (string otherId, string otherMobile) = Registration.NewUser();
+        registered.Html = registered.PreviousHtml;
+        Registration.Submit(registered, otherId, otherMobile, ("txtCode", captcha), ("btnSubmit", "Register"));
+        Assert.Equal(site.Message("11005"), registered.Text("lblCaptchaError"));
+        Assert.Empty(site.QueuedMessages(otherId));
     }
 
     [Fact]

@@ -103,6 +103,10 @@ public class Browser
     readonly Site site;
     public HttpResponseMessage Response;
     public string Html;
+    /// <summary>
+    /// The page as it was before the last post
+    /// </summary>
+    public string PreviousHtml;
     public string Page;
 
     public Browser(Site site, string page = "EndUser/frmNewUserRegistration.aspx")
@@ -119,6 +123,7 @@ public class Browser
 
     public void Post(params (string Name, string Value)[] input)
     {
+        PreviousHtml = Html;
         Dictionary<string, string> form = new Dictionary<string, string>();
         foreach (Match field in Regex.Matches(Html, "<(input|select|textarea)\\b([^>]*)>"))
         {
