@@ -643,7 +643,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                 }
                 if (((TextBox)ucUserRegister.FindControl("txtUserId")).Text.Trim().ToUpper() != string.Empty)
                 {
-                    Regex objUserIdRegex = new Regex(@"(([a-zA-Z0-9]+){1,10})");
+                    Regex objUserIdRegex = new Regex(@"^([a-zA-Z0-9]{1,10})$");
                     string struserId = ((TextBox)ucUserRegister.FindControl("txtUserId")).Text.Trim().ToUpper();
                     Match objUserIdMatch = objUserIdRegex.Match(struserId);
                     if (!objUserIdMatch.Success)
@@ -669,7 +669,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
 
                 if (((TextBox)ucUserRegister.FindControl("txtFirstName")).Text.Trim() != string.Empty)
                 {
-                    Regex objFirstNameRegex = new Regex("(([a-zA-Z0-9~!@#$%^&*()_+=/><.?\\&;:{}' ]+))");
+                    Regex objFirstNameRegex = new Regex("^(([a-zA-Z0-9~!@#$%^&*()_+=/><.?\\&;:{}' ]+))$");
                     string strFirstName = ((TextBox)ucUserRegister.FindControl("txtFirstName")).Text.Trim().ToUpper();
                     Match objFirstNameMatch = objFirstNameRegex.Match(strFirstName);
                     if (!objFirstNameMatch.Success)
@@ -686,7 +686,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                 }
                 if (((TextBox)ucUserRegister.FindControl("txtEmail")).Text.Trim() != string.Empty)
                 {
-                    Regex objEmailIdRegex = new Regex(@"\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+                    Regex objEmailIdRegex = new Regex(@"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
                     string strEmailId = ((TextBox)ucUserRegister.FindControl("txtEmail")).Text.Trim().ToUpper();
                     Match objEmailIdMatch = objEmailIdRegex.Match(strEmailId);
                     if (!objEmailIdMatch.Success)
