@@ -81,17 +81,6 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
         public string strErrMsg = string.Empty;
         public static string TITLE_USERREGISTRATION;
 
-    protected new System.Web.Profile.DefaultProfile Profile
-    {
-        get
-        {
-            return (System.Web.Profile.DefaultProfile)Context.Profile;
-        }
-    }
-    protected new ASP.global_asax ApplicationInstance
-    {
-        get { return (ASP.global_asax)Context.ApplicationInstance; }
-    }
     public int OTPCounter
     {
         get
