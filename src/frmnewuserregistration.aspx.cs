@@ -280,7 +280,6 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
             {
                 if (strActivationGuid.Trim().Length != 0)
                 {
-                    string strWebAdminConnectionString = GenericConfigManager.WEBADMIN_CONN_STRING;
                     DataTable dtActiveUser = new DataTable();
                     GenericResponse response = FT.UserBL.User.GetVTSUserDetails(strActivationGuid, 2, GenericConfigManager.WEBADMIN_CONN_STRING);
                     if (response.ResponseStatus && response.ResponseDataset.Tables[0].Rows.Count > 0)
@@ -323,7 +322,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                             objUser.PwdSendMode = 1;
                             objUser.Password = Convert.ToString(dtActiveUser.Rows[0][16]);
                             objUser.ActivationGUID = strActivationGuid;                            
-                            FT.UserBL.User.verifyAndAddUserDetails(objUser.NewUserRegistrationId , Convert.ToString(objUser.ActivationGUID), objUser.EMailId , 2);
+                            FT.UserBL.User.verifyAndAddUserDetails(objUser.NewUserRegistrationId , objUser.ActivationGUID, objUser.EMailId , 2);
                             UserMSMQUpload.SendUserDataToODIN(objUser);
                         }
                         catch (Exception ex)
@@ -476,7 +475,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                 objUser.ProductsAllowed = 0;
                 objUser.Mode = "A";
                 objUser.NewUserRegistrationId = ((TextBox)ucUserRegister.FindControl("txtUserId")).Text.Trim().ToUpper();
-                objUser.GroupId = Convert.ToString(ConfigManager.VTS_DEFAULT_GROUP_NUR);
+                objUser.GroupId = ConfigManager.VTS_DEFAULT_GROUP_NUR;
                     objUser.UserId = "";
                 objUser.Category =4;
                 objUser.Status = 2;
@@ -493,7 +492,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                     string strAddress = ((TextBox)ucUserRegister.FindControl("txtAddress1")).Text.Trim().Replace("\r\n", " ");
                     if (strAddress.Length <= 40)
                     {
-                        objUser.AddressLine1 = strAddress.Substring(0, strAddress.Length);
+                        objUser.AddressLine1 = strAddress;
                     }
                     else
                     { 
@@ -606,7 +605,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
         {
             try
             {
-                lblLogonMsg.Text = Convert.ToString(ConfigManager.VTS_REGISTRATION_MESSAGE );
+                lblLogonMsg.Text = ConfigManager.VTS_REGISTRATION_MESSAGE;
                 divLoginRegistration.Visible = false;
                 divSuccessMsg.Visible = true;
             }
@@ -804,7 +803,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                     GenericResponse objResp = new GenericResponse();
                     string strPhone  = ((TextBox)ucUserRegister.FindControl("txtMobile")).Text.Trim();
                     string strOTP = GenerateRandomOTP();
-                    Password= Convert.ToString(txtRegPassword.Value.Trim());
+                    Password= txtRegPassword.Value.Trim();
                         objResp = FT.UserBL.User.SaveCheckAndDeleteOTP(strPhone, strOTP, 1);
                     ErrorLog.WriteLog("frmNewUserRegistration.aspx", "btnSubmit_Click", "objResp.ResponseStatus :" + objResp.ResponseStatus + " Phone :" + strPhone + " , " + 1);
                     if (objResp.ResponseStatus)
