@@ -265,8 +265,8 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
             {
                 if (sr != null)
                 {
-                    sr.Close()
-;                    sr.Dispose();
+                    sr.Close();
+                    sr.Dispose();
                 }
             }
             return strPasswordPolicy;
@@ -364,9 +364,9 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                                 hlkLogin.NavigateUrl = ConfigManager.VTS_LOGIN_URL_POST_REGISTRATION;
                             }
                             else
-										{
-											hlkLogin.NavigateUrl = "~/Login.aspx";
-										}
+                            {
+                                hlkLogin.NavigateUrl = "~/Login.aspx";
+                            }
                             hlkLogin.Visible = true;
                             DisplayMessage(objActivationResponse.Messages[0], true, lblActivationMessage);
                         }
@@ -407,7 +407,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                                    'O','P','Q','R','S','T','U','V','W','X','Y','Z',};
                 for (int i = 0; i < 6; i++)
                 {
-                    s = s + chars[random.Next(36)].ToString();
+                    s = s + chars[random.Next(chars.Length)].ToString();
                 }
                 return s;
             }
@@ -484,7 +484,7 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                 objUser.OdinUser = true;
                     objUser.FirstName = ((TextBox)ucUserRegister.FindControl("txtFirstName")).Text.Trim();
                     objUser.LastName = ((TextBox)ucUserRegister.FindControl("txtLastName")).Text.Trim();
-                    objUser.DateOfBirth = ucUserRegister.getDob(); ;
+                    objUser.DateOfBirth = ucUserRegister.getDob();
                     objUser.Gender = "NA";
                     objUser.FatherHusbandName = string.Empty;
                     objUser.PANNo = string.Empty;
@@ -690,8 +690,8 @@ public class NewUserRegistration : FT.BasePage, System.Web.SessionState.IRequire
                     return false;
                 }
 
-                if( ((Label)ucUserRegister.FindControl("lblMobileNoAvail") ).Text.Trim() != MsgManager.GetMsgCodeValue("WAVTS4"))
-								    {
+                if (((Label)ucUserRegister.FindControl("lblMobileNoAvail")).Text.Trim() != MsgManager.GetMsgCodeValue("WAVTS4"))
+                {
                     lblErrorMsg.Text = "Mobile No should not be empty";
                     return false;
                 }
